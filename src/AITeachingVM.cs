@@ -438,15 +438,14 @@ namespace DalviTra
             {
                 return;
             }
-            // The flag is set before the permission check and cleared only in the HTTP callbacks.
-            // If the permission check reports failure, or the try block throws, it stays true, and
-            // every later call returns at the first line.
+            // The flag is set before the permission check and cleared in the HTTP callbacks, when
+            // the permission check reports failure and when the try block throws.
             IsShowLodingPic = true;
             //清空之前的数据
             this.AICourseData?.Clear();
             GetAccountPermission((success) => 
             {
-                if (!success) return;
+                if (!success) { IsShowLodingPic = false; return; }
                 try
                 {
                     int pageIndex = this.PageIndex;
@@ -459,7 +458,8 @@ namespace DalviTra
                     // false and null.ToString() is "", so an empty string is sent instead of null.
                     var edition_id = this.EditionSelected?.id == 0 ? null : this.EditionSelected?.id.ToString();
                     //默认全部课程是零
-                    var course_series_id = this.CourseClassifySelected?.id == 0 ? null : (this.CourseClassifyChildrenSelected?.id.ToString() ?? "0");
+                    // A series with children sends the chosen child's id, a series without children its own id.
+                    var course_series_id = this.CourseClassifySelected?.id == 0 ? null : (this.CourseClassifySelected?.children?.Count > 0 ? (this.CourseClassifyChildrenSelected?.id.ToString() ?? "0") : this.CourseClassifySelected?.id.ToString());
                     // A null grade or subject selection is sent as 0, the same id the "all"
                     // entries use.
                     HttpHelper.Post(HttpParam.GetAITeachingData(pageIndex, pageSize, gradeId ?? 0, subjectId ?? 0, volume, edition_id, course_series_id, searchText),
@@ -518,6 +518,7 @@ namespace DalviTra
                 }
                 catch (Exception e)
                 {
+                    IsShowLodingPic = false;
                     Console.WriteLine(e);
                 }
             }); //end GetAccountPermission
@@ -526,8 +527,7 @@ namespace DalviTra
         /// <summary>
         /// Loads the editions and then the course series for the selected subject, one request
         /// after the other. The series request starts only after editions succeed, so EditionData
-        /// is filled before CourseClassify. A failure in either request does nothing, so
-        /// IsShowLodingPic stays true and page fetches stay blocked.
+        /// is filled before CourseClassify. A failure in either request clears IsShowLodingPic.
         /// </summary>
         void GetEditionsAndAICourseClassify()
         {
@@ -572,10 +572,12 @@ namespace DalviTra
                               },
                               ((errorMessage) =>
                               {
+                                  IsShowLodingPic = false;
                               }));
                  },
                  (err) =>
                  {
+                     IsShowLodingPic = false;
                  });
         }
 
