@@ -10,7 +10,7 @@ namespace DalviTra
     public partial class TeachingMaterialContainerView : UserControl
     {
         /// <summary>
-        /// The markup has no children; InitializeComponent must still run first.
+        /// The markup holds the page view, shown while its page's IfShow is true; InitializeComponent builds it.
         /// </summary>
         public TeachingMaterialContainerView()
         {
