@@ -131,7 +131,7 @@ namespace DalviTra
                 {
                     ProcessEvent(msg);
                 }
-            });
+            }, true);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using DalviTraManager;
 using fastJSON;
+using GalaSoft.MvvmLight.Messaging;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -174,7 +175,7 @@ namespace DalviTra.Courseware
                     model.is_synchro = 1;
                     new PresentationDbCommand(vm).AddOrUpdatePresentationToDb(model);
                     progress?.Invoke(1);
-                    GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new MsgBase { msgId = WindowMessageType.DOWNLOAD_TAG, data = model.book_id });
+                    Messenger.Default.Send(new MsgBase { msgId = WindowMessageType.DOWNLOAD_TAG, data = model.book_id });
                     finish?.Invoke(model);
                 });
             }, err =>
@@ -207,7 +208,7 @@ namespace DalviTra.Courseware
         {
             model.version = version;
             new PresentationDbCommand(vm).AddOrUpdatePresentationToDb(model);
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new MsgBase { msgId = WindowMessageType.MSG_UPDATE_TEACHINGAIDS_SYNC, data = model.book_id });
+            Messenger.Default.Send(new MsgBase { msgId = WindowMessageType.MSG_UPDATE_TEACHINGAIDS_SYNC, data = model.book_id });
         }
 
         private static Dictionary<string, string> ReadFiles(DigitalPresentationDbModel model)

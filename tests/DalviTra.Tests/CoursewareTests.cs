@@ -59,7 +59,7 @@ namespace DalviTra.Tests
         {
             var synced = new List<object>();
             var recipient = new object();
-            Messenger.Default.Register<MsgBase>(recipient, msg => { if (msg.msgId == WindowMessageType.MSG_UPDATE_TEACHINGAIDS_SYNC) synced.Add(msg.data); });
+            Messenger.Default.Register<MsgBase>(recipient, msg => { if (msg.msgId == WindowMessageType.MSG_UPDATE_TEACHINGAIDS_SYNC) synced.Add(msg.data); }, true);
             var before = ServerVersion("cw113");
 
             var folder = Open(113, "cw113");
