@@ -15,7 +15,7 @@ namespace DalviTra
         /// 用浏览器程序打开地址
         /// </summary>
         /// <param name="url">地址</param>
-        /// <param name="singleId">窗口唯一标识，同一标识只开一个窗口</param>
+        /// <param name="singleId">窗口标识</param>
         public static void OpenDalviTraBrowser(string url, string singleId)
         {
             try

@@ -131,7 +131,7 @@ namespace DalviTra
                 {
                     ProcessEvent(msg);
                 }
-            }, true);
+            }, true); // pages live as long as the program
         }
 
         /// <summary>
