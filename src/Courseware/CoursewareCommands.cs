@@ -101,8 +101,7 @@ namespace DalviTra.Courseware
         {
             lock (Sync)
             {
-                var json = FileManager.ReadFile(vm.DbPath);
-                return (string.IsNullOrWhiteSpace(json) ? null : JSON.ToObject<List<DigitalPresentationDbModel>>(json)) ?? new List<DigitalPresentationDbModel>();
+                return FileManager.ReadList<DigitalPresentationDbModel>(vm.DbPath);
             }
         }
     }

@@ -1,5 +1,4 @@
 using DalviTraManager;
-using fastJSON;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.IO;
@@ -100,8 +99,7 @@ namespace DalviTra.Courseware
 
         private List<T> ReadList<T>(string fileName)
         {
-            var json = string.IsNullOrEmpty(unzip_path) ? null : FileManager.ReadFile(Path.Combine(unzip_path, fileName));
-            return (string.IsNullOrWhiteSpace(json) ? null : JSON.ToObject<List<T>>(json)) ?? new List<T>();
+            return string.IsNullOrEmpty(unzip_path) ? new List<T>() : FileManager.ReadList<T>(Path.Combine(unzip_path, fileName));
         }
     }
 }

@@ -1,6 +1,7 @@
 using DalviTra;
 using fastJSON;
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace DalviTraManager
@@ -50,6 +51,15 @@ namespace DalviTraManager
         public static string ReadFile(string path)
         {
             return File.Exists(path) ? File.ReadAllText(path) : null;
+        }
+
+        /// <summary>
+        /// JSON 列表文件的内容；文件不存在或为空时为空列表
+        /// </summary>
+        public static List<T> ReadList<T>(string path)
+        {
+            var json = ReadFile(path);
+            return (string.IsNullOrWhiteSpace(json) ? null : JSON.ToObject<List<T>>(json)) ?? new List<T>();
         }
 
         public static bool IsFileExist(string path)

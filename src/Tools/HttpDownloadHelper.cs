@@ -56,7 +56,7 @@ namespace DalviTraTools
         /// <summary>
         /// 文件在临时目录中的名字：地址的 MD5 加扩展名
         /// </summary>
-        public static string GetFileName(string url)
+        private static string GetFileName(string url)
         {
             var ext = FileManager.GetFileExtName(url, "");
             return DataHelper.Md5(url) + (string.IsNullOrEmpty(ext) ? "" : "." + ext);
