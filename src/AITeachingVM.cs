@@ -111,12 +111,9 @@ namespace DalviTra
             set
             {
                 courseDataSelected = value;
-                // Each new subject reloads that subject's editions and course series.
-                if (value != null)
-                {
-                    
-                    GetEditionsAndAICourseClassify();
-                }
+                // Each new subject reloads that subject's editions and course series; null (the
+                // "全部" button) loads those of all subjects, as "全部学科" does.
+                GetEditionsAndAICourseClassify();
                 RaisePropertyChanged("CourseDataSelected");
             }
         }
@@ -158,10 +155,9 @@ namespace DalviTra
             {
                 schoolDataSelected = value;
 
-                // Reads value.Id without a null check, so setting this to null throws. A non-zero
-                // stage shows only its grades, with a new "全部" entry (Id 0) first. Stage 0 shows
-                // the full list.
-                if (value.Id != 0)
+                // A non-zero stage shows only its grades, with a new "全部" entry (Id 0) first.
+                // Stage 0, or null from the "全部" button, shows the full list.
+                if (value != null && value.Id != 0)
                 {
                     var grades = new ObservableCollection<StageGradeModel>(AllGradeData.Where(r => r.ParentId == value.Id).ToList());
                     grades.Insert(0, new StageGradeModel() { Id = 0, Name = "全部" });
@@ -217,6 +213,18 @@ namespace DalviTra
         }
 
 
+
+        StageGradeModel volumeSelected = null;
+        public StageGradeModel VolumeSelected
+        {
+            get { return volumeSelected; }
+            set
+            {
+                volumeSelected = value;
+                PageIndex = 0;
+                RaisePropertyChanged("VolumeSelected");
+            }
+        }
 
         #endregion
 
@@ -452,7 +460,8 @@ namespace DalviTra
                     int pageSize = this.PageSize;
                     var gradeId = this.GradeDataSelected?.Id;
                     var subjectId = this.CourseDataSelected?.Id;
-                    var volume = this.VolumeSelected.Id;
+                    // A null volume (the "全部" button) is sent as -1, the "全部学期" id.
+                    var volume = this.VolumeSelected?.Id ?? -1;
                     // An edition id of 0 is the inserted "全部版本" entry and is sent as null, meaning
                     // no edition filter. If EditionSelected is null, the comparison with 0 is
                     // false and null.ToString() is "", so an empty string is sent instead of null.
@@ -525,14 +534,16 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// Loads the editions and then the course series for the selected subject, one request
-        /// after the other. The series request starts only after editions succeed, so EditionData
+        /// Loads the editions and then the course series for the selected subject (0, all
+        /// subjects, when none is selected), one request after the other. The subject id is read
+        /// once, so a change while the requests run cannot break their replies. The series request starts only after editions succeed, so EditionData
         /// is filled before CourseClassify. A failure in either request clears IsShowLodingPic.
         /// </summary>
         void GetEditionsAndAICourseClassify()
         {
             IsShowLodingPic = true;
-            HttpHelper.Post(HttpParam.GetTallEditionData(CourseDataSelected.Id),
+            var subjectId = CourseDataSelected?.Id ?? 0;
+            HttpHelper.Post(HttpParam.GetTallEditionData(subjectId),
                  (string result, ResponseModel response) =>
                  {
                      var editions = response.GetListData<EditionAndPublisherModel>();
@@ -540,7 +551,7 @@ namespace DalviTra
                      // filter" and selects index 0 as the default.
                      EditionData = new ObservableCollection<EditionAndPublisherModel>(editions);
                      EditionData.Insert(0, new EditionAndPublisherModel() { id = 0, name = "全部版本" });
-                     HttpHelper.Post(HttpParam.GetAICourseClassifyData(CourseDataSelected.Id),
+                     HttpHelper.Post(HttpParam.GetAICourseClassifyData(subjectId),
                               (string resultAi, ResponseModel responseAi) =>
                               {
                                   var courseClassify = responseAi.GetListData<AICourseClassifyModel>();

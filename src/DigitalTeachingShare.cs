@@ -131,8 +131,8 @@ namespace DalviTra
             {
                 schoolDataSelected = value;
                 // Any nonzero stage rebuilds the grade list with a fresh "全部" head of Id 0; stage
-                // 0 reuses the full list, whose head is also Id 0.
-                if (value.Id != 0)
+                // 0, or null from the "全部" button, reuses the full list, whose head is also Id 0.
+                if (value != null && value.Id != 0)
                 {
                     var allGGridList = AllGradeData.Where(r => r.ParentId == value.Id).ToList();
                     ObservableCollection<StageGradeModel> gradeData = new ObservableCollection<StageGradeModel>(allGGridList);

@@ -1,6 +1,6 @@
 // Stand-in for the courseware editor that DalviTra opens a courseware in (a whole program, not
-// rebuilt): it loads the folder's `data` file and prints the title, the number of slides and
-// their names.
+// rebuilt): it loads the folder's `data` file and prints the folder's name, the number of slides
+// and their names.
 using System;
 using System.IO;
 using System.Linq;
