@@ -369,7 +369,7 @@ namespace DalviTra
                     {
                         //启动AI课程浏览器            
                         string singleId = string.Format("Ai_{0}", model.id);
-                        string url = GlobalConfig.CourseMarkingUrl + "?token=" + UserInfo.Token.access_token + $"&Title={model.course_name}&id={model.id}&location=aiCourseMade&fromType=wpf&type=2&ifShowTopTool=true&scope={GlobalConfig.BFY_SCOPE_NAME}&course_id={model.id}&courseType=11&SingleId={singleId}";
+                        string url = GlobalConfig.CourseMarkingUrl + "?token=" + UserInfo.Token.access_token + $"&Title={Uri.EscapeDataString(model.course_name ?? "")}&id={model.id}&location=aiCourseMade&fromType=wpf&type=2&ifShowTopTool=true&scope={GlobalConfig.BFY_SCOPE_NAME}&course_id={model.id}&courseType=11&SingleId={singleId}";
                         CommonUtils.OpenDalviTraBrowser(url, $"&business_id={UserInfo.Agency_Id}", singleId); //启动课件编辑器
                     });
                 }
@@ -549,13 +549,13 @@ namespace DalviTra
                      var editions = response.GetListData<EditionAndPublisherModel>();
                      // An "all" entry with id 0 is placed first. Later code treats id 0 as "no
                      // filter" and selects index 0 as the default.
-                     EditionData = new ObservableCollection<EditionAndPublisherModel>(editions);
+                     EditionData = new ObservableCollection<EditionAndPublisherModel>(editions ?? new List<EditionAndPublisherModel>());
                      EditionData.Insert(0, new EditionAndPublisherModel() { id = 0, name = "全部版本" });
                      HttpHelper.Post(HttpParam.GetAICourseClassifyData(subjectId),
                               (string resultAi, ResponseModel responseAi) =>
                               {
                                   var courseClassify = responseAi.GetListData<AICourseClassifyModel>();
-                                  CourseClassify = new ObservableCollection<AICourseClassifyModel>(courseClassify);
+                                  CourseClassify = new ObservableCollection<AICourseClassifyModel>(courseClassify ?? new List<AICourseClassifyModel>());
                                   CourseClassify.Insert(0, new AICourseClassifyModel() { id = 0, name = "全部课程系列" });
                                   // IsShowLodingPic is kept true while EditionSelected is set, so
                                   // its PageIndex reset does not fetch yet. It is cleared just

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Windows;
 using System.Windows.Controls;
@@ -315,7 +316,7 @@ namespace DalviTra
                     // passed both in the URL and as the browser key.
                     var singleId = string.Format("{0}_{1}", book.type, book.id);
                     CommonUtils.OpenDalviTraBrowser(GlobalConfig.CourseMarkingUrl + string.Format("/{0}", book.id) + "?token=" + UserInfo.Token.access_token
-                                     + "&Title=" + book.name + "&location=teachingAssistantsMake&fromType=wpf&type=2&ifShowTopTool=true"
+                                     + "&Title=" + Uri.EscapeDataString(book.name ?? "") + "&location=teachingAssistantsMake&fromType=wpf&type=2&ifShowTopTool=true"
                                      + "&scope=" + GlobalConfig.BFY_SCOPE_NAME + string.Format("&book_id={0}&courseType={1}&SingleId={2}", book.id,book.type,singleId)
                                      + $"&business_id={UserInfo.Agency_Id}", singleId);
                 }));
@@ -343,9 +344,10 @@ namespace DalviTra
                         Uri uri = new Uri(url);
                         var s = HttpUtility.ParseQueryString(uri.Query, Encoding.UTF8);
                         string sign = s["sign"];
-                        // The sign is removed by exact text match on "&sign=", so a sign that is
-                        // the first query parameter stays in the URL.
-                        HttpHelper.Post(HttpParam.AddShareUrl(url.Replace("&sign=" + sign, ""), obj.name, obj.id.ToString()), (result, response) =>
+                        // The sign is removed by its raw text, wherever it stands in the query,
+                        // so an encoded sign or one that is the first parameter goes too.
+                        string shareUrl = Regex.Replace(url, @"([?&])sign=[^&#]*&?", "$1").TrimEnd('&', '?');
+                        HttpHelper.Post(HttpParam.AddShareUrl(shareUrl, obj.name, obj.id.ToString()), (result, response) =>
                         {
                             TipManager.Tips("同步成功");
                             obj.IsPlayAnim = false;
@@ -573,6 +575,11 @@ namespace DalviTra
             {
                 var data = response.GetData<object>() as Dictionary<string, object>;
                 var first = data?.Where(r => r.Key == "function")?.FirstOrDefault().Value as Dictionary<string, object>;
+                if (first == null)
+                {
+                    success(false);
+                    return;
+                }
                 switch (TeachingAidsType)
                 {
                     case 1:

@@ -992,8 +992,8 @@ namespace DalviTra
         {
             HttpHelper.Post(HttpParam.GetBFYBookCatalogByBookId(bookId, 0, -1), (result, response) =>
             {
-                // A response that cannot be parsed yields an empty list. A request error yields
-                // null, which the update methods treat as "skip catalogs".
+                // A response that cannot be parsed, like a request error, yields null, which the
+                // update methods treat as "skip catalogs".
                 var list = new List<ReadCatalogModel>();
                 try
                 {
@@ -1001,6 +1001,7 @@ namespace DalviTra
                 }
                 catch
                 {
+                    list = null;
                 }
                 finish?.Invoke(list);
             }, (err, errRes) =>
@@ -1153,9 +1154,8 @@ namespace DalviTra
             }
             HttpHelper.Post(HttpParam.GetCloudResourcesByIds(ids), (result, response) =>
             {
-                // This callback does not check the response code. It relies on GetData returning a
-                // list.
-                var serverCloudList = response.GetData<List<CloudResourceModel>>();
+                // A reply without data counts as no server copies, so nothing is changed.
+                var serverCloudList = response.GetData<List<CloudResourceModel>>() ?? new List<CloudResourceModel>();
                 var changeds = new List<CloudResourceChanged>();
 
                 foreach (var localCloud in dbModel.cloudResources)

@@ -210,9 +210,16 @@ namespace DalviTra
                 // when the notifications fire.
                 this.ChildSelectedName = value != null ? value.Name : "更多";
                 this.childListDataSelected = value;
-                // Only the field is cleared. The list items keep their ItemIsSelected flags, so
-                // any highlight from an earlier list choice is not removed here.
+                // The field is cleared and the list items lose their ItemIsSelected flags, so no
+                // highlight from an earlier list choice stays.
                 this.listDataSelected = null;
+                if (this.ListData != null)
+                {
+                    foreach (StageGradeModel item in this.ListData)
+                    {
+                        item.ItemIsSelected = false;
+                    }
+                }
 
                 // 属性更改处理
                 this.RaisePropertyChanged("ChildListDataSelected");
@@ -300,7 +307,7 @@ namespace DalviTra
                         }
                     }
                     //// 加下拉框
-                    if (filterDatas.Count == selected.ListBoxOpenNumber)
+                    if (more.ChildItems.Count > 0)
                     {
                         filterDatas.Add(more);
                     }
