@@ -20,7 +20,7 @@ namespace DalviTra
                 {
                     string data = model.data as string;
                     // An empty id is treated like a failure, and both callback values are null.
-                    if (data != null && !string.IsNullOrEmpty(data))
+                    if (!string.IsNullOrEmpty(data))
                     {
                         var img = QRCoderHelper.Create(data);
                         finish?.Invoke(data, img);
@@ -91,31 +91,31 @@ namespace DalviTra
             {
                 GetAllCatalogs(book.id, catalogs =>
                 {
-                    UpdateCourseware(book.sid, ddmodel =>
+                    UpdateCourseware(book.sid, downloaded =>
                     {
-                        UpdateTemplate(ddmodel, templateChange =>
+                        UpdateTemplate(downloaded, templateChange =>
                         {
-                            UpdateCloudResource(ddmodel, cloudChange =>
+                            UpdateCloudResource(downloaded, cloudChange =>
                             {
                                 try
                                 {
-                                    Presentation presentation = OpenPresentationManager.Instance.GetPresentationFromPath(ddmodel.unzip_path);
+                                    Presentation presentation = OpenPresentationManager.Instance.GetPresentationFromPath(downloaded.unzip_path);
                                     // Only one kind of change is offered per open, in this
                                     // priority: pages, catalogs, click-read audio. A page sync
                                     // also rewrites catalogs, because slide ids change.
-                                    if (CheckIfPageInfoChanged(presentation, pages, out bool ifFixed, ddmodel.resource))
+                                    if (CheckIfPageInfoChanged(presentation, pages, out bool ifFixed, downloaded.resource))
                                     {
                                         DialogManager.Show("教辅书页有变更，是否同步更新？", "同步", "跳过", (isok) =>
                                          {
                                              if (isok == ClickResult.sure)
                                              {
-                                                 UpdateCoursewarePageInfo(presentation, pages, ddmodel.resource);
-                                                 UpdateCoursewareCatalogInfo(presentation, catalogs, ddmodel.resource);
-                                                 UploadCoursewareChanged(ddmodel, presentation, suc => { finish?.Invoke(ddmodel); }, progress);
+                                                 UpdateCoursewarePageInfo(presentation, pages, downloaded.resource);
+                                                 UpdateCoursewareCatalogInfo(presentation, catalogs, downloaded.resource);
+                                                 UploadCoursewareChanged(downloaded, presentation, suc => { finish?.Invoke(downloaded); }, progress);
                                              }
                                              else
                                              {
-                                                 finish?.Invoke(ddmodel);
+                                                 finish?.Invoke(downloaded);
                                              }
                                          });
                                     }
@@ -130,38 +130,38 @@ namespace DalviTra
                                                  // unchanged.
                                                  if (ifFixed)
                                                  {
-                                                     UpdateCoursewarePageInfo(presentation, pages, ddmodel.resource);
+                                                     UpdateCoursewarePageInfo(presentation, pages, downloaded.resource);
                                                  }
-                                                 UpdateCoursewareCatalogInfo(presentation, catalogs, ddmodel.resource);
+                                                 UpdateCoursewareCatalogInfo(presentation, catalogs, downloaded.resource);
 
-                                                 UploadCoursewareChanged(ddmodel, presentation, suc => { finish?.Invoke(ddmodel); }, progress);
+                                                 UploadCoursewareChanged(downloaded, presentation, suc => { finish?.Invoke(downloaded); }, progress);
                                              }
                                              else
                                              {
-                                                 finish?.Invoke(ddmodel);
+                                                 finish?.Invoke(downloaded);
                                              }
                                          });
                                     }
-                                    else if (CheckIfClickReadInfoChanged(presentation, pages, ddmodel.resource))
+                                    else if (CheckIfClickReadInfoChanged(presentation, pages, downloaded.resource))
                                     {
                                         DialogManager.Show("点读资源有变更，是否同步更新？", "同步", "跳过", (isok) =>
                                         {
                                             if (isok == ClickResult.sure)
                                             {
-                                                UpdateClickDataInfo(presentation, pages, ddmodel.resource);
+                                                UpdateClickDataInfo(presentation, pages, downloaded.resource);
 
-                                                UploadCoursewareChanged(ddmodel, presentation, suc => { finish?.Invoke(ddmodel); }, progress);
+                                                UploadCoursewareChanged(downloaded, presentation, suc => { finish?.Invoke(downloaded); }, progress);
                                             }
                                             else
                                             {
-                                                finish?.Invoke(ddmodel);
+                                                finish?.Invoke(downloaded);
                                             }
                                         });
                                     }
                                     else if (ifFixed)
                                     {
-                                        UpdateCoursewarePageInfo(presentation, pages, ddmodel.resource);
-                                        UploadCoursewareChanged(ddmodel, presentation, suc => { finish?.Invoke(ddmodel); }, progress);
+                                        UpdateCoursewarePageInfo(presentation, pages, downloaded.resource);
+                                        UploadCoursewareChanged(downloaded, presentation, suc => { finish?.Invoke(downloaded); }, progress);
                                     }
                                     else
                                     {
@@ -170,11 +170,11 @@ namespace DalviTra
                                         // the book changed.
                                         if (templateChange || cloudChange)
                                         {
-                                            UploadCoursewareChanged(ddmodel, presentation, suc => { finish?.Invoke(ddmodel); }, progress);
+                                            UploadCoursewareChanged(downloaded, presentation, suc => { finish?.Invoke(downloaded); }, progress);
                                         }
                                         else
                                         {
-                                            finish?.Invoke(ddmodel);
+                                            finish?.Invoke(downloaded);
                                         }
                                     }
                                 }
@@ -335,7 +335,7 @@ namespace DalviTra
                     {
                         return true;
                     }
-                    if (shape.extensionStyle == null || !(shape.extensionStyle is ReadingExtStyle))
+                    if (!(shape.extensionStyle is ReadingExtStyle))
                     {
                         if (page.click_data != null && page.click_data.Count > 0)
                         {
@@ -346,7 +346,7 @@ namespace DalviTra
                     // missing from the resources. Differing counts whose audio is all present
                     // already are not flagged.
                     if (page.click_data != null && page.click_data.Count > 0
-                        && (shape.extensionStyle as ReadingExtStyle) is ReadingExtStyle readExt
+                        && shape.extensionStyle is ReadingExtStyle readExt
                         && readExt.pageInfo.click_data.Count != page.click_data.Count)
                     {
                         foreach (var read in page.click_data)
@@ -536,10 +536,10 @@ namespace DalviTra
             //刷新资料目录对应页
             foreach (var slide in presentation.slides)
             {
-                var slides = catalogs.FindAll(t => t.natural_code == slide.NaturalCode);
-                if (slides != null)
+                var slideCatalogs = catalogs.FindAll(t => t.natural_code == slide.NaturalCode);
+                if (slideCatalogs != null)
                 {
-                    foreach (var item in slides)
+                    foreach (var item in slideCatalogs)
                     {
                         item.slide_id = slide.id;
                     }
@@ -602,7 +602,7 @@ namespace DalviTra
                         {
                             shape.extensionStyle = new ReadingExtStyle();
                         }
-                        if (shape?.extensionStyle as ReadingExtStyle is ReadingExtStyle style)
+                        if (shape.extensionStyle is ReadingExtStyle style)
                         {
                             style.pageInfo = page;
                         }
@@ -659,7 +659,7 @@ namespace DalviTra
                     // After a successful upload, the courseware is downloaded again so the local
                     // copy and database match the server. Success means that this download
                     // returned a model.
-                    UpdateCourseware(model.sid, ddmodel => { finish?.Invoke(ddmodel != null); }, progress, model.book_id, model.type, model.period, model.gradeid, model.volume, model.editionid);
+                    UpdateCourseware(model.sid, downloaded => { finish?.Invoke(downloaded != null); }, progress, model.book_id, model.type, model.period, model.gradeid, model.volume, model.editionid);
                 }
                 else
                 {
@@ -728,8 +728,7 @@ namespace DalviTra
                                 new CoursewareSyncHelper(coursewareVM).ResetFile(dbModel, false);
                                 // SyncAdd fills dbModel.sid on success. The fresh copy is then
                                 // pulled through UpdateCourseware using that sid.
-                                var sid = dbModel.sid;
-                                UpdateCourseware(sid, ddmodel => { finish?.Invoke(ddmodel); }, progress, book.id.ToString(), book.type, book.period, book.grade_id, book.volume, book.edition_id);
+                                UpdateCourseware(dbModel.sid, downloaded => { finish?.Invoke(downloaded); }, progress, book.id.ToString(), book.type, book.period, book.grade_id, book.volume, book.edition_id);
                             }
                             else
                             {
@@ -763,8 +762,7 @@ namespace DalviTra
                     if (success)
                     {
                         new CoursewareSyncHelper(coursewareVM).ResetFile(dbModel, false);
-                        var sid = dbModel.sid;
-                        UpdateCourseware(sid, ddmodel => { finish?.Invoke(ddmodel); }, progress, book.id.ToString(), book.type, book.period, book.grade_id, book.volume, book.edition_id);
+                        UpdateCourseware(dbModel.sid, downloaded => { finish?.Invoke(downloaded); }, progress, book.id.ToString(), book.type, book.period, book.grade_id, book.volume, book.edition_id);
                     }
                     else
                     {
@@ -789,8 +787,7 @@ namespace DalviTra
             // synchronised at version 1, so the sync manager has a record to download into.
             if (courseware == null)
             {
-                var presentation = new DigitalPresentationDbModel();
-                presentation = coursewareVM.CreateDefaultFile(0, false) as DigitalPresentationDbModel;
+                var presentation = coursewareVM.CreateDefaultFile(0, false) as DigitalPresentationDbModel;
                 presentation.version = 1;
                 presentation.is_synchro = 1;
                 presentation.sid = sid;
@@ -855,7 +852,7 @@ namespace DalviTra
             {
                 // The ratio is width over height. For example, 600x1300 gives about 0.4615. The
                 // fallback 0.5625 equals 9/16.
-                presentation.ratio = (float)pageWidth / (float)pageHeight;
+                presentation.ratio = (float)pageWidth / pageHeight;
             }
             else
             {
@@ -994,7 +991,7 @@ namespace DalviTra
             {
                 // A response that cannot be parsed, like a request error, yields null, which the
                 // update methods treat as "skip catalogs".
-                var list = new List<ReadCatalogModel>();
+                List<ReadCatalogModel> list;
                 try
                 {
                     list = response.GetListData<ReadCatalogModel>() ?? new List<ReadCatalogModel>();
@@ -1067,30 +1064,30 @@ namespace DalviTra
                                         dbModel.resource.Add(new PresentationResource { name = change.NewTemplate.DataPath, url = change.NewTemplate.courseware_data_url });
                                     }
                                 }
-                                var templateList = dbModel.resource.Find(t => t.name == "templateImport");
-                                if (templateList != null)
+                                var templateImportResource = dbModel.resource.Find(t => t.name == "templateImport");
+                                if (templateImportResource != null)
                                 {
                                     // Clearing the url on the templateImport entry makes it count
                                     // as locally rewritten rather than downloaded.
-                                    templateList.url = null;
+                                    templateImportResource.url = null;
                                 }
 
                                 HttpDownloadHelper.DownloadFileList(resourceNames, (names, suc) =>
                                 {
                                     if (suc)
                                     {
-                                        foreach (var id in names)
+                                        foreach (var name in names)
                                         {
-                                            var file = FileManager.GetTempPath(id);
+                                            var file = FileManager.GetTempPath(name);
                                             if (FileManager.IsFileExist(file))
                                             {
                                                 var json = FileManager.ReadFile(file);
                                                 if (!string.IsNullOrEmpty(json) && json != "null")
                                                 {
-                                                    var templates = JSON.ToObject<List<PresentationResource>>(json);
-                                                    if (templates != null && templates.Count > 0)
+                                                    var templateResources = JSON.ToObject<List<PresentationResource>>(json);
+                                                    if (templateResources != null && templateResources.Count > 0)
                                                     {
-                                                        foreach (var templateResource in templates)
+                                                        foreach (var templateResource in templateResources)
                                                         {
                                                             //name目前为data dataDefaultTemplate/resource/templateImport/cloudResource/ModelInfo
                                                             if (templateResource.name != "data" && templateResource.name != "resource" && templateResource.name != "templateImport" && templateResource.name != "cloudResource" && templateResource.name != "ModelInfo" && dbModel.resource.Find(t => t.name == templateResource.name) == null)
