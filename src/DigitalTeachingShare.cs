@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -55,36 +54,30 @@ namespace DalviTra
             };
             for (int i = 1; i < 7; i++)
             {
-                StageGradeModel model = new StageGradeModel() { Id = i, Name = NumberToChinese(i) + "年级", ParentId = 1 };
-                allGrades.Add(model);
+                allGrades.Add(new StageGradeModel() { Id = i, Name = NumberToChinese(i) + "年级", ParentId = 1 });
             }
-            // Grades 7 to 9 are named from 1 to 3 inside the junior stage, e.g. Id 8 gives cs 2
+            // Grades 7 to 9 are named from 1 to 3 inside the junior stage, e.g. Id 8 gives 8 - 6 = 2
             // and the name 初二.
             for (int i = 7; i < 10; i++)
             {
-                var cs = i - 6;
-                StageGradeModel model = new StageGradeModel() { Id = i, Name = "初" + NumberToChinese(cs), ParentId = 2 };
-                allGrades.Add(model);
+                allGrades.Add(new StageGradeModel() { Id = i, Name = "初" + NumberToChinese(i - 6), ParentId = 2 });
             }
             for (int i = 10; i <= 12; i++)
             {
-                var cs = i - 9;
-                StageGradeModel model = new StageGradeModel() { Id = i, Name = "高" + NumberToChinese(cs), ParentId = 3 };
-                allGrades.Add(model);
+                allGrades.Add(new StageGradeModel() { Id = i, Name = "高" + NumberToChinese(i - 9), ParentId = 3 });
             }
             AllGradeData = allGrades;
 
 
             // Volume Id -1 means no volume filter and is sent as null; Id 0 is a real one-volume
             // value and is sent as "0".
-            var xqModelList = new ObservableCollection<StageGradeModel>()
+            VolumeData = new ObservableCollection<StageGradeModel>()
             {
                 new StageGradeModel(){ Id = -1, Name = "全部学期" },
                 new StageGradeModel(){ Id = 0, Name = "全一册"},
                 new StageGradeModel(){ Id = 1, Name = "上册" },
                 new StageGradeModel(){ Id = 2, Name = "下册" },
             };
-            VolumeData = xqModelList;
             // Setting the stage first fills GradeData and selects its first entry, so GradeData is
             // never null after construction.
             SchoolDataSelected = SchoolData[0];
@@ -135,10 +128,9 @@ namespace DalviTra
                 // 0, or null from the "全部" button, reuses the full list, whose head is also Id 0.
                 if (value != null && value.Id != 0)
                 {
-                    var allGGridList = AllGradeData.Where(r => r.ParentId == value.Id).ToList();
-                    ObservableCollection<StageGradeModel> gradeData = new ObservableCollection<StageGradeModel>(allGGridList);
-                    gradeData.Insert(0, new StageGradeModel() { Id = 0, Name = "全部" });
-                    GradeData = gradeData;
+                    var grades = new ObservableCollection<StageGradeModel>(AllGradeData.Where(r => r.ParentId == value.Id));
+                    grades.Insert(0, new StageGradeModel() { Id = 0, Name = "全部" });
+                    GradeData = grades;
                 }
                 else
                 {
@@ -305,12 +297,12 @@ namespace DalviTra
         public bool IsHaveCourseTeaching { get; set; }
 
 
-        RelayCommand<DigitalTeachingCourseModel> oPenAICourseCommand;
+        RelayCommand<DigitalTeachingCourseModel> openAICourseCommand;
         public RelayCommand<DigitalTeachingCourseModel> OpenAICourseCommand
         {
             get
             {
-                return oPenAICourseCommand ?? (oPenAICourseCommand = new RelayCommand<DigitalTeachingCourseModel>((book) =>
+                return openAICourseCommand ?? (openAICourseCommand = new RelayCommand<DigitalTeachingCourseModel>((book) =>
                 {
                     // SingleId combines type and id, e.g. type 2 and id 15 give "2_15"; it is
                     // passed both in the URL and as the browser key.
@@ -342,8 +334,6 @@ namespace DalviTra
                     {
                         string url = model.GetDataString();
                         Uri uri = new Uri(url);
-                        var s = HttpUtility.ParseQueryString(uri.Query, Encoding.UTF8);
-                        string sign = s["sign"];
                         // The sign is removed by its raw text, wherever it stands in the query,
                         // so an encoded sign or one that is the first parameter goes too.
                         string shareUrl = Regex.Replace(url, @"([?&])sign=[^&#]*&?", "$1").TrimEnd('&', '?');
@@ -407,7 +397,7 @@ namespace DalviTra
                                                            if (finish)
                                                            {
                                                                model.DownLoadState = "0";
-                                                               model.sid = ((ICoursewareFile)digitalModel).sid;
+                                                               model.sid = digitalModel.sid;
                                                            }
                                                            else
                                                            {
@@ -416,7 +406,7 @@ namespace DalviTra
                                                        }, (progress, pro) =>
                                                        {
                                                            // pro is a fraction, so 0.42 gives 42 percent.
-                                                           model.DownloadCurrent = ((int)(pro * 100));
+                                                           model.DownloadCurrent = (int)(pro * 100);
                                                            model.DownloadCurrentStr = progress;
                                                        }, () =>
                                                        {
@@ -451,7 +441,7 @@ namespace DalviTra
         /// </summary>
         public void GetDigitalTeachingData(string searchText = "")
         {
-            if (IsShowLodingPic || CourseData == null || CourseData?.Count == 0 || !UserInfo.IfLogin) return;
+            if (IsShowLodingPic || CourseData == null || CourseData.Count == 0 || !UserInfo.IfLogin) return;
 
             IsShowLodingPic = true;
             // Rights are fetched again on every load, so button visibility follows changes to the
@@ -574,43 +564,43 @@ namespace DalviTra
          HttpHelper.Post(HttpParam.GetAccountPermission(), (result, response) =>
             {
                 var data = response.GetData<object>() as Dictionary<string, object>;
-                var first = data?.Where(r => r.Key == "function")?.FirstOrDefault().Value as Dictionary<string, object>;
-                if (first == null)
+                var functions = data?.Where(r => r.Key == "function").FirstOrDefault().Value as Dictionary<string, object>;
+                if (functions == null)
                 {
                     success(false);
                     return;
                 }
                 switch (TeachingAidsType)
                 {
-                    case 1:
+                    case (int)TeachingAidsEnum.教材:
                         //数字教材
-                        if (first.TryGetValue("bookManagement_teachingAssistants", out var ss))
+                        if (functions.TryGetValue("bookManagement_teachingAssistants", out var bookAITeaching))
                         {
-                            IsHaveAITeaching = (bool)ss;
+                            IsHaveAITeaching = (bool)bookAITeaching;
                         }
-                        if (first.TryGetValue("bookManagement_digitalTeachingAssistant", out var course))
+                        if (functions.TryGetValue("bookManagement_digitalTeachingAssistant", out var bookCourseTeaching))
                         {
-                            IsHaveCourseTeaching = (bool)course;
-                        }
-                        break;
-                    case 2:
-                        if (first.TryGetValue("teachingManagement_teachingAssistants", out var zx))
-                        {
-                            IsHaveAITeaching = (bool)zx;
-                        }
-                        if (first.TryGetValue("teachingManagement_digitalTeachingAssistant", out var zxCourse))
-                        {
-                            IsHaveCourseTeaching = (bool)zxCourse;
+                            IsHaveCourseTeaching = (bool)bookCourseTeaching;
                         }
                         break;
-                    case 3:
-                        if (first.TryGetValue("volumeManagement_teachingAssistants", out var tj))
+                    case (int)TeachingAidsEnum.教辅:
+                        if (functions.TryGetValue("teachingManagement_teachingAssistants", out var teachingAITeaching))
                         {
-                            IsHaveAITeaching = (bool)tj;
+                            IsHaveAITeaching = (bool)teachingAITeaching;
                         }
-                        if (first.TryGetValue("volumeManagement_digitalTeachingAssistant", out var tjCourse))
+                        if (functions.TryGetValue("teachingManagement_digitalTeachingAssistant", out var teachingCourseTeaching))
                         {
-                            IsHaveCourseTeaching = (bool)tjCourse;
+                            IsHaveCourseTeaching = (bool)teachingCourseTeaching;
+                        }
+                        break;
+                    case (int)TeachingAidsEnum.套卷:
+                        if (functions.TryGetValue("volumeManagement_teachingAssistants", out var volumeAITeaching))
+                        {
+                            IsHaveAITeaching = (bool)volumeAITeaching;
+                        }
+                        if (functions.TryGetValue("volumeManagement_digitalTeachingAssistant", out var volumeCourseTeaching))
+                        {
+                            IsHaveCourseTeaching = (bool)volumeCourseTeaching;
                         }
                         break;
                 }
@@ -627,36 +617,36 @@ namespace DalviTra
         {
             // Subjects are read from the local database only while none are loaded, so later calls
             // leave the user's subject choice alone.
-            if (CourseData == null || CourseData?.Count == 0)
+            if (CourseData == null || CourseData.Count == 0)
             {
                 var courseSubjectList = ImPortedTextBookDbCommand.QuerySubjectData();
 
                 if (courseSubjectList != null && courseSubjectList.Count > 0)
                 {
                     if (courseSubjectList.Count == CourseData?.Count) return;
-                    var newGradeData = new List<StageGradeModel>();
-                    foreach (var v in courseSubjectList)
+                    var newCourseData = new List<StageGradeModel>();
+                    foreach (var item in courseSubjectList)
                     {
-                        StageGradeModel grade = new StageGradeModel();
-                        grade.Id = Convert.ToInt32(v.id);
-                        grade.Name = v.name;
-                        newGradeData.Add(grade);
+                        StageGradeModel subject = new StageGradeModel();
+                        subject.Id = Convert.ToInt32(item.id);
+                        subject.Name = item.name;
+                        newCourseData.Add(subject);
                     }
                     //判断是否存在"全部学科"或"学科"这一项,不存在则加进去
-                    if (newGradeData.Count(r => r.Name == "全部学科" || r.Name == "学科") == 0)
+                    if (newCourseData.Count(r => r.Name == "全部学科" || r.Name == "学科") == 0)
                     {
-                        newGradeData.Insert(0, new StageGradeModel() { Id = 0, Name = "全部学科" });
+                        newCourseData.Insert(0, new StageGradeModel() { Id = 0, Name = "全部学科" });
                     }
                     else
                     {
-                        var all = newGradeData.FirstOrDefault(r => r.Name == "全部学科" || r.Name == "学科");
-                        newGradeData.Remove(all);
-                        newGradeData.Insert(0, new StageGradeModel() { Id = 0, Name = "全部学科" });
+                        var all = newCourseData.FirstOrDefault(r => r.Name == "全部学科" || r.Name == "学科");
+                        newCourseData.Remove(all);
+                        newCourseData.Insert(0, new StageGradeModel() { Id = 0, Name = "全部学科" });
 
                     }
                     // Setting CourseData may start the first load; selecting the first subject
                     // then resets the page and loads again.
-                    CourseData = new ObservableCollection<StageGradeModel>(newGradeData);
+                    CourseData = new ObservableCollection<StageGradeModel>(newCourseData);
                     CourseDataSelected = CourseData[0];
                 }
             }
