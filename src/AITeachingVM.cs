@@ -396,17 +396,17 @@ namespace DalviTra
         {
             // Subjects load only once per instance. Later calls keep the cached list and the
             // current subject selection.
-            if (this.CourseData == null || this.CourseData?.Count == 0)
+            if (this.CourseData == null || this.CourseData.Count == 0)
             {
                 var listDB = ImPortedTextBookDbCommand.QuerySubjectData();
                 if (listDB != null && listDB.Count > 0)
                 {
                     var list = new List<StageGradeModel>();
-                    foreach (var n in listDB)
+                    foreach (var item in listDB)
                     {
                         var model = new StageGradeModel();
-                        model.Id = Convert.ToInt32(n.id);
-                        model.Name = n.name;
+                        model.Id = Convert.ToInt32(item.id);
+                        model.Name = item.name;
                         list.Add(model);
                     }
                     // A server entry named "学科" or "全部学科" is replaced by one "全部学科" entry with Id
@@ -418,8 +418,8 @@ namespace DalviTra
                     else
                     {
                         //如果有这个值那么就展示为全部学科
-                        var n = list.FirstOrDefault(r => r.Name == "学科" || r.Name == "全部学科");
-                        list.Remove(n);
+                        var all = list.FirstOrDefault(r => r.Name == "学科" || r.Name == "全部学科");
+                        list.Remove(all);
                         list.Insert(0, new StageGradeModel() { Id = 0, Name = "全部学科"});
                     }
                     CourseData= new ObservableCollection<StageGradeModel>(list);
@@ -442,7 +442,7 @@ namespace DalviTra
             // This guard is why the setters that reset PageIndex during start-up send nothing. The
             // first real fetch comes only after GetEditionsAndAICourseClassify has filled both
             // EditionData and CourseClassify.
-            if (CourseData == null || CourseData?.Count == 0 || EditionData == null || EditionData?.Count == 0 || CourseClassify == null || CourseClassify?.Count == 0)
+            if (CourseData == null || CourseData.Count == 0 || EditionData == null || EditionData.Count == 0 || CourseClassify == null || CourseClassify.Count == 0)
             {
                 return;
             }
@@ -456,8 +456,6 @@ namespace DalviTra
                 if (!success) { IsShowLodingPic = false; return; }
                 try
                 {
-                    int pageIndex = this.PageIndex;
-                    int pageSize = this.PageSize;
                     var gradeId = this.GradeDataSelected?.Id;
                     var subjectId = this.CourseDataSelected?.Id;
                     // A null volume (the "全部" button) is sent as -1, the "全部学期" id.
@@ -471,7 +469,7 @@ namespace DalviTra
                     var course_series_id = this.CourseClassifySelected?.id == 0 ? null : (this.CourseClassifySelected?.children?.Count > 0 ? (this.CourseClassifyChildrenSelected?.id.ToString() ?? "0") : this.CourseClassifySelected?.id.ToString());
                     // A null grade or subject selection is sent as 0, the same id the "all"
                     // entries use.
-                    HttpHelper.Post(HttpParam.GetAITeachingData(pageIndex, pageSize, gradeId ?? 0, subjectId ?? 0, volume, edition_id, course_series_id, searchText),
+                    HttpHelper.Post(HttpParam.GetAITeachingData(this.PageIndex, this.PageSize, gradeId ?? 0, subjectId ?? 0, volume, edition_id, course_series_id, searchText),
                     (string result, ResponseModel response) =>
                     {
                         this.IsShowLodingPic = false;
@@ -604,18 +602,17 @@ namespace DalviTra
             HttpHelper.Post(HttpParam.GetAccountPermission(),
                      (string msg, ResponseModel response) =>
                      {
-                         var challengeData = response.GetData<object>() as Dictionary<string, object>;
+                         var data = response.GetData<object>() as Dictionary<string, object>;
                          // FirstOrDefault on the key/value pairs returns a default pair when
                          // "function" is missing. Its Value is then null, and the "as" cast gives
                          // null.
-                         var null_test = challengeData?.Where(r => r.Key == "function")?.FirstOrDefault().Value as Dictionary<string, object>;
-                         if (null_test != null)
+                         var functions = data?.Where(r => r.Key == "function").FirstOrDefault().Value as Dictionary<string, object>;
+                         if (functions != null)
                          {
                              //AI课程编辑
-                             object AICurriculum_make = null;
-                             if (null_test.TryGetValue("AICurriculum_make", out AICurriculum_make))
+                             if (functions.TryGetValue("AICurriculum_make", out var aiCurriculumMake))
                              {
-                                 this.IsHaveAITeaching = (bool)AICurriculum_make;
+                                 this.IsHaveAITeaching = (bool)aiCurriculumMake;
                              }
                              success(true);
                          }
@@ -696,8 +693,7 @@ namespace DalviTra
         {
             if (_subjects.Count > 0)
             {
-                var ret = _subjects.FirstOrDefault(r => r.Id == subject)?.Name;
-                return ret;
+                return _subjects.FirstOrDefault(r => r.Id == subject)?.Name;
             }
             return "学科";
         }

@@ -277,8 +277,8 @@ namespace DalviTra
             // state.
             if (e.NewValue != null)
             {
-                ListBoxAndComBoxUserControl selected = d as ListBoxAndComBoxUserControl;
-                if (selected != null)
+                ListBoxAndComBoxUserControl control = d as ListBoxAndComBoxUserControl;
+                if (control != null)
                 {
                     ObservableCollection<StageGradeModel> listBoxs = (ObservableCollection<StageGradeModel>)e.NewValue;
                     ObservableCollection<StageGradeModel> filterDatas = new ObservableCollection<StageGradeModel>();
@@ -297,7 +297,7 @@ namespace DalviTra
                     // a repeated reference is placed by its first position.
                     foreach (StageGradeModel item in listBoxs)
                     {
-                        if (listBoxs.IndexOf(item) < selected.ListBoxOpenNumber)
+                        if (listBoxs.IndexOf(item) < control.ListBoxOpenNumber)
                         {
                             filterDatas.Add(item);
                         }
@@ -311,13 +311,13 @@ namespace DalviTra
                     {
                         filterDatas.Add(more);
                     }
-                    selected.ListData = filterDatas;
+                    control.ListData = filterDatas;
 
                     //// 设置是否显示全部按钮
-                    selected.IsShowAllSelectedButton = filterDatas.Count > 0;
+                    control.IsShowAllSelectedButton = filterDatas.Count > 0;
 
                     //// 默认情况下全部按钮选中，根据ListBox中是否存在条目选中来选择
-                    selected.filterRadioButton.IsChecked = filterDatas.Count(t => t.ItemIsSelected) == 0;
+                    control.filterRadioButton.IsChecked = filterDatas.Count(t => t.ItemIsSelected) == 0;
                 }
             }
         }
@@ -348,24 +348,25 @@ namespace DalviTra
         /// <param name="e">绑定参数</param>
         private static void OnSelectedDataChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // A null value is ignored. This also stops the re-entry from line 361, where setting
-            // ListDataSelected to null writes null back into ListBoxDataSelected.
+            // A null value is ignored. This also stops the re-entry from the ListDataSelected
+            // setter, where setting ListDataSelected to null writes null back into
+            // ListBoxDataSelected.
             if (e.NewValue != null)
             {
-                ListBoxAndComBoxUserControl selected = d as ListBoxAndComBoxUserControl;
-                if (selected != null)
+                ListBoxAndComBoxUserControl control = d as ListBoxAndComBoxUserControl;
+                if (control != null)
                 {
                     //// 默认选择全部的处理
-                    if (selected.SetAllSelectedDefultValue == 0 && ((StageGradeModel)e.NewValue).Id == 0)
+                    if (control.SetAllSelectedDefultValue == 0 && ((StageGradeModel)e.NewValue).Id == 0)
                     {
-                        selected.ListDataSelected = null;
+                        control.ListDataSelected = null;
                         // The check is set after the list is cleared, because clearing the list
                         // leaves the radio button unchanged.
-                        selected.filterRadioButton.IsChecked = true;
+                        control.filterRadioButton.IsChecked = true;
                     }
                     else
                     {
-                        selected.filterRadioButton.IsChecked = false;
+                        control.filterRadioButton.IsChecked = false;
                     }
                 }
             }

@@ -19,7 +19,7 @@ namespace DalviTra
         /// <summary>
         /// 数字教材类型
         /// </summary>
-        private int teachingAidsType = 1;
+        private int teachingAidsType = (int)TeachingAidsEnum.教材;
         private string _digitalName = "数字教材";
 
         public TeachingMaterialVM()

@@ -20,7 +20,7 @@ namespace DalviTra
         /// <summary>
         /// 套卷类型
         /// </summary>
-        private int teachingAidsType = 3;
+        private int teachingAidsType = (int)TeachingAidsEnum.套卷;
         private string _digitalName = "套卷管理";
 
         public TeachingRollUpVM()
